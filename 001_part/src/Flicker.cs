@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class Flicker : MonoBehaviour
+{
+	public virtual void Update ()
+	{
+		var flag1 = true;
+		// About one frame in ten toggles the light, so the flicker rate follows frame rate.
+		if (UnityEngine.Random.value > 0.9f)
+		{
+			if (light.enabled == flag1)
+			{
+				light.enabled = false;
+			}
+			else
+			{
+				light.enabled = true;
+			}
+		}
+		
+	}
+}
