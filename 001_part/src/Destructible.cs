@@ -13,7 +13,7 @@ public class Destructible : MonoBehaviour {
 	public Transform DeathEffect;
 	public Transform DeadObject;
 	
-	private bool HitByLaser;
+	public bool HitByLaser;
 	
 	public float DropGunAmmoChance = .03f;
 	public float DropRocketAmmoChance = .04f;

@@ -32,7 +32,7 @@ public class Enemy : MonoBehaviour {
 	
 	private int TiltAngle;
 	
-	private bool HitByLaser;
+	public bool HitByLaser;
 	
 	public float DropGunAmmoChance = .03f;
 	public float DropRocketAmmoChance = .04f;

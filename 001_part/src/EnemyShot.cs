@@ -13,7 +13,7 @@ public class EnemyShot : MonoBehaviour
 	public Transform Target;
 	public float DestroyAfter = 2;
 	public float HitRange = 0.3f;
-	private int Damage = 1;
+	public int Damage = 1;
 	private object ObjectCopy;
 		
 	public virtual void Start ()

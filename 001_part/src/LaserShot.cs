@@ -8,8 +8,8 @@ public class LaserShot : MonoBehaviour {
 
 	public Transform LaserShotHit;
 	public Transform LaserShotHitEnemy;
-	float Damage;
-	float LaserWidth;
+	public float Damage;
+	public float LaserWidth;
 	
 	public LaserShot () {
 		Damage = 1;
@@ -31,7 +31,7 @@ public class LaserShot : MonoBehaviour {
 			// cast every frame.
 			if (hit.collider.gameObject.tag == "Enemy" && (hit.transform.GetComponent("Enemy") as Enemy).HitByLaser == false) {
 				(hit.transform.GetComponent("Enemy") as Enemy).HitByLaser = true;
-				(hit.transform.GetComponent("Enemy") as Enemy).Health = (hit.transform.GetComponent("Enemy") as Enemy).Health - Damage;
+				(hit.transform.GetComponent("Enemy") as Enemy).Health = (int)((hit.transform.GetComponent("Enemy") as Enemy).Health - Damage);
 				if (LaserShotHitEnemy) {
 					Instantiate(LaserShotHitEnemy, hit.point, transform.rotation);
 				}
@@ -41,7 +41,7 @@ public class LaserShot : MonoBehaviour {
 			}
 			if (hit.collider.gameObject.tag == "Destructible" && (hit.transform.GetComponent("Destructible") as Destructible).HitByLaser == false) {
 				(hit.transform.GetComponent("Destructible") as Destructible).HitByLaser = true;
-				(hit.transform.GetComponent("Destructible") as Destructible).Health = (hit.transform.GetComponent("Destructible") as Destructible).Health - Damage;
+				(hit.transform.GetComponent("Destructible") as Destructible).Health = (int)((hit.transform.GetComponent("Destructible") as Destructible).Health - Damage);
 			}
 			// This effect spawns on every frame the ray hits anything within 100 units.
 			if (LaserShotHit) {

@@ -8,7 +8,7 @@ public class OverviewCamera : MonoBehaviour {
 
 	public Transform CameraTarget;
 	public float ZoomDamping;
-	float CameraShake;
+	public float CameraShake;
 	Vector3 InitialPosition;
 	float ZoomTarget;
 	

@@ -10,8 +10,8 @@ public class PlayerControls : MonoBehaviour
 	public float Shield = 100;
 	public float ShieldRegenerate = 0.01f;
 	public  float MaxSpeed = 1;
-	private float MaxSpeedX;
-	private float MaxSpeedY;
+	public float MaxSpeedX;
+	public float MaxSpeedY;
 	public float Acceleration = 0.1f;
 	public  Transform Reticle;
 	public Transform GunShot;
@@ -43,7 +43,7 @@ public class PlayerControls : MonoBehaviour
 	private float LaserShotWidth;
 	private float SpeedX;
 	private float SpeedY;
-	private float Speed;
+	public float Speed;
 	private Transform LowerBody;
 	private Transform UpperBody;
 	private Transform LeftGun;
@@ -70,11 +70,11 @@ public class PlayerControls : MonoBehaviour
 	private float LaserTipRotation;
 	private System.Object ObjectCopy;
 	private System.Object MuzzleCopy;
-	private float MaxHealth;
-	private float MaxShield;
-	private int HighScore;
+	public float MaxHealth;
+	public float MaxShield;
+	public int HighScore;
 	private int DisplayedScore;
-	private bool AreWePaused = false;
+	public bool AreWePaused = false;
 	public GUISkin GUIskin;
 	public Texture2D HUDTexture;
 	public Texture2D HUDHealthTexture;

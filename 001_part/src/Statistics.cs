@@ -7,25 +7,25 @@ using UnityEngine;
 [System.Serializable]
 public class Statistics : MonoBehaviour
 {
-    private int CurrentHighScore;
+    public int CurrentHighScore;
 
-    private int CurrentHighestWave;
+    public int CurrentHighestWave;
 
-    private int CurrentGunShots;
+    public int CurrentGunShots;
 
-    private int CurrentRocketShots;
+    public int CurrentRocketShots;
 
-    private int CurrentLaserShots;
+    public int CurrentLaserShots;
 
-    private int CurrentEnemiesKilledByGun;
+    public int CurrentEnemiesKilledByGun;
 
-    private int CurrentEnemiesKilledByRocket;
+    public int CurrentEnemiesKilledByRocket;
 
-    private int CurrentEnemiesKilledByLaser;
+    public int CurrentEnemiesKilledByLaser;
 
-    private int CurrentDistanceWalked;
+    public int CurrentDistanceWalked;
 
-    private float CurrentTimePlayed;
+    public float CurrentTimePlayed;
 
     private int HighScore;
 

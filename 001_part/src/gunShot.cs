@@ -28,7 +28,7 @@ public class GunShot : MonoBehaviour {
 		Quaternion rotation = Quaternion.FromToRotation(Vector3.up, contact.normal);
 		Vector3 position = contact.point;
 		if (collision.collider.tag == "Enemy") {
-			(collision.transform.GetComponent("Enemy") as Enemy).Health = (collision.transform.GetComponent("Enemy") as Enemy).Health - Damage;
+			(collision.transform.GetComponent("Enemy") as Enemy).Health = (int)((collision.transform.GetComponent("Enemy") as Enemy).Health - Damage);
 			if (GunShotHitEnemy) {
 				Instantiate(GunShotHitEnemy, position, rotation);
 			}
@@ -42,7 +42,7 @@ public class GunShot : MonoBehaviour {
 			}
 		}
 		if (collision.collider.tag == "Destructible") {
-			(collision.transform.GetComponent("Destructible") as Destructible).Health = (collision.transform.GetComponent("Destructible") as Destructible).Health - Damage;
+			(collision.transform.GetComponent("Destructible") as Destructible).Health = (int)((collision.transform.GetComponent("Destructible") as Destructible).Health - Damage);
 		}
 		// Every collision consumes the shot, whatever it hit.
 		Destroy(gameObject);

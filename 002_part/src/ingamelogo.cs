@@ -1,5 +1,7 @@
 using UnityEngine;
 public partial class ingamelogo : MonoBehaviour {
+	public Texture2D logo;
+	public GUIStyle mainStyle;
  
 	// Use this for initialization
 	void Start () {
