@@ -24,14 +24,12 @@ namespace Boo.Lang.Runtime {
 
 		static bool IsNumberType(Type type) { return type.IsPrimitive && type != typeof(bool) && type != typeof(char); }
 
-		// Numbers convert to any number type (a fraction is cut off toward an integer type); other
-		// values convert when they are of the type or through an implicit operator.
+		// Numbers convert to any number type (to the nearest whole number for an integer type, as
+		// Convert does); other values convert when they are of the type or through an implicit
+		// operator.
 		public static object Coerce(object value, Type toType) {
 			if (value == null || toType.IsInstanceOfType(value)) return value;
-			if (IsNumber(value) && IsNumberType(toType)) {
-				double d = Convert.ToDouble(value);
-				return Convert.ChangeType(toType == typeof(float) || toType == typeof(double) ? d : Math.Truncate(d), toType);
-			}
+			if (IsNumber(value) && IsNumberType(toType)) return Convert.ChangeType(value, toType);
 			foreach (Type owner in new[] { toType, value.GetType() })
 				foreach (MethodInfo m in owner.GetMethods(BindingFlags.Public | BindingFlags.Static))
 					if (m.Name == "op_Implicit" && m.ReturnType == toType && m.GetParameters()[0].ParameterType.IsInstanceOfType(value))
