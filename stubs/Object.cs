@@ -63,7 +63,7 @@ namespace UnityEngine {
 			bool script = from is MonoBehaviour;
 			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if ((script && !f.IsPublic) || f.IsNotSerialized) continue;
+					if ((script && !f.IsPublic) || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
 					object value = f.GetValue(from);
 					if (value is Material m) value = new Material { color = m.color };
 					else if (value is Object o && copies.ContainsKey(o)) value = copies[o];
@@ -138,7 +138,6 @@ namespace UnityEngine {
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 		internal override bool IsGone { get { return destroyed || owner.destroyed; } }
 
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
 		public Component GetComponent(string type) { return owner.GetComponent(type); }
 

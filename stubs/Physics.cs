@@ -44,7 +44,6 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Vector3 point;
-		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
@@ -100,7 +99,7 @@ namespace UnityEngine {
 				}
 				if (inside || miss || near > far || near > best) continue;
 				best = near;
-				hitInfo = new RaycastHit { point = origin + d * near, distance = near, collider = box };
+				hitInfo = new RaycastHit { point = origin + d * near, collider = box };
 			}
 			return hitInfo.collider != null;
 		}
