@@ -35,7 +35,7 @@ namespace UnityEngine {
 		public Vector3 size = Vector3.one;
 
 		internal void Bounds(out Vector3 min, out Vector3 max) {
-			Vector3 c = transform.TransformPoint(center), s = transform.TransformPoint(center + size * 0.5f) - transform.TransformPoint(center - size * 0.5f);
+			Vector3 c = transform.TransformPoint(center), s = Vector3.Scale(size, transform.lossyScale);
 			Vector3 half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) * 0.5f;
 			min = c - half;
 			max = c + half;
