@@ -141,6 +141,8 @@ public static class Levels {
 		foreach (string drop in new[] { "GunAmmoDroppable", "RocketAmmoDroppable", "RepairDroppable" }) {
 			Transform pickup = Prefab(drop.Replace("Droppable", ""), typeof(Droppable));
 			pickup.GetComponent<Droppable>().PickupEffect = Prefab("PickupEffect");
+			foreach (string kind in new[] { "GunAmmo", "RocketAmmo", "Repair" })
+				if (kind + "Droppable" != drop) Set(pickup.GetComponent<Droppable>(), kind, 0);
 			Set(script, drop, pickup);
 		}
 	}

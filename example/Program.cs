@@ -69,9 +69,11 @@ public static class Program {
 		Application.opened.Clear();
 		foreach (GameObject go in Host.Objects()) {
 			if (!go.name.Contains(filter)) continue;
-			output.WriteLine("  " + go.name + " [" + go.tag + "] " + go.transform.position);
-			foreach (Component c in go.GetComponents(typeof(MonoBehaviour)))
-				output.WriteLine("    " + c.GetType().Name + ":" + Fields(c));
+			output.WriteLine("  " + go.name + " [" + go.tag + "] " + go.transform.position + " rotation " + go.transform.eulerAngles);
+			foreach (Component c in go.GetComponents(typeof(Component))) {
+				string state = c is MonoBehaviour ? Fields(c) : State(c);
+				if (state != null) output.WriteLine("    " + c.GetType().Name + ":" + state);
+			}
 		}
 	}
 
@@ -82,6 +84,17 @@ public static class Program {
 			text += (i > 0 ? ", " : "") + names[i] + (n > 1 ? " x" + n : "");
 		}
 		return text;
+	}
+
+	// The engine components' state that the scripts set, as the inspector shows it.
+	static string State(Component c) {
+		if (c is ParticleEmitter emitter) return " emit=" + emitter.emit;
+		if (c is Animation animation) return " playing=" + (animation.playing ?? "null");
+		if (c is Light light) return " enabled=" + light.enabled;
+		if (c is AudioSource audio) return " volume=" + audio.volume.ToString("0.###");
+		if (c is Renderer renderer) return " alpha=" + renderer.material.color.a.ToString("0.###");
+		if (c is LineRenderer line) return " startWidth=" + line.startWidth.ToString("0.###") + " endWidth=" + line.endWidth.ToString("0.###");
+		return null;
 	}
 
 	static string Fields(Component script) {

@@ -31,7 +31,9 @@ namespace UnityEngine {
 	}
 
 	public class AudioSource : Behaviour {
-		public float volume = 1;
+		float level = 1;
+
+		public float volume { get { return level; } set { level = Math.Max(0, Math.Min(1, value)); } }
 
 		public void PlayOneShot(AudioClip clip) {
 			if (clip) Host.sounds.Add(clip.name);

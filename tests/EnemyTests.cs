@@ -185,10 +185,10 @@ public class EnemyTests : Play {
 	}
 
 	[Fact]
-	public void Pickup_spins_pulls_in_fills_up_and_otherwise_sinks_and_goes() {
+	public void Pickup_spins_pulls_in_gives_its_own_kind_and_otherwise_sinks_and_goes() {
 		Load("game");
 		Run("frames 1");
-		Transform prefab = Find<Destructible>("Crate").GunAmmoDroppable;
+		Transform prefab = Find<Destructible>("Crate").RepairDroppable;
 		Droppable near = Spawn<Droppable>(prefab, new Vector3(0.8f, 0, 0));
 		Droppable far = Spawn<Droppable>(prefab, new Vector3(5, 0, -5));
 		near.Target = far.Target = player.transform;
@@ -198,8 +198,8 @@ public class EnemyTests : Play {
 		Run("frames 5");
 		Assert.Equal(10.5f, far.transform.eulerAngles.y, 1);
 		Assert.False(near);
-		Assert.Equal(200, player.GunAmmo);
-		Assert.Equal(30, player.RocketAmmo);
+		Assert.Equal(100, player.GunAmmo);
+		Assert.Equal(20, player.RocketAmmo);
 		Assert.Equal(100, player.Health);
 		Assert.Equal(1, Count("PickupEffect(Clone)"));
 		Run("frames 703");
