@@ -138,12 +138,13 @@ public static class Levels {
 	}
 
 	static void Drops(MonoBehaviour script) {
-		foreach (string drop in new[] { "GunAmmoDroppable", "RocketAmmoDroppable", "RepairDroppable" }) {
-			Transform pickup = Prefab(drop.Replace("Droppable", ""), typeof(Droppable));
-			pickup.GetComponent<Droppable>().PickupEffect = Prefab("PickupEffect");
-			foreach (string kind in new[] { "GunAmmo", "RocketAmmo", "Repair" })
-				if (kind + "Droppable" != drop) Set(pickup.GetComponent<Droppable>(), kind, 0);
-			Set(script, drop, pickup);
+		string[] kinds = { "GunAmmo", "RocketAmmo", "Repair" };
+		foreach (string kind in kinds) {
+			Droppable pickup = Prefab(kind, typeof(Droppable)).GetComponent<Droppable>();
+			pickup.PickupEffect = Prefab("PickupEffect");
+			foreach (string other in kinds)
+				if (other != kind) Set(pickup, other, 0);
+			Set(script, kind + "Droppable", pickup.transform);
 		}
 	}
 

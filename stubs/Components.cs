@@ -33,7 +33,7 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		float level = 1;
 
-		public float volume { get { return level; } set { level = Math.Max(0, Math.Min(1, value)); } }
+		public float volume { get { return level; } set { level = Mathf.Clamp(value, 0, 1); } }
 
 		public void PlayOneShot(AudioClip clip) {
 			if (clip) Host.sounds.Add(clip.name);
