@@ -55,6 +55,14 @@ namespace UnityEngine {
 		}
 	}
 
+	public enum EventType { Repaint }
+
+	// The stand-in's one OnGUI call a frame is the repaint pass.
+	public class Event {
+		public static readonly Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	public static class Gizmos {
 		// Stand-in only: what OnDrawGizmos drew, one line a call.
 		public static readonly List<string> drawn = new List<string>();

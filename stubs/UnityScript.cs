@@ -23,6 +23,8 @@ namespace UnityScript.Lang {
 
 		public void Push(object value) { items.Add(value); }
 
+		public void Clear() { items.Clear(); }
+
 		public object Pop() {
 			object last = items[items.Count - 1];
 			items.RemoveAt(items.Count - 1);

@@ -104,7 +104,7 @@ public class EnemyTests : Play {
 		Assert.InRange(first.transform.position.magnitude, 10.5f, 11.32f);
 		Assert.Equal(0, first.transform.InverseTransformPoint(Vector3.zero).x, 2);
 		Run("frames 160");
-		Assert.Equal(5, Count("Enemy1(Clone)"));
+		Assert.Equal(3, Count("Enemy1(Clone)"));
 		KillAll();
 		Run("frames 40");
 		Assert.Equal(2, statistics.CurrentHighestWave);
@@ -120,7 +120,7 @@ public class EnemyTests : Play {
 		Run("frames 10");
 		Assert.Equal("win", Application.loadedLevelName);
 		Assert.Equal(3, PlayerPrefs.GetInt("HighestWave"));
-		Assert.Equal(900, PlayerPrefs.GetInt("HighScore"));
+		Assert.Equal(700, PlayerPrefs.GetInt("HighScore"));
 	}
 
 	[Fact]
@@ -130,8 +130,8 @@ public class EnemyTests : Play {
 		for (int type = 1; type <= 5; type++)
 			Run("set EnemySpawner1 EnemySpawner1 Enemy" + type + "CountStart 1;set EnemySpawner1 EnemySpawner1 Enemy" + type + "CountIncrease 0");
 		Run("frames 400");
-		Assert.Equal(10, GameObject.FindGameObjectsWithTag("Enemy").Length);
-		Assert.Equal(2, Count("Enemy5(Clone)"));
+		Assert.Equal(5, GameObject.FindGameObjectsWithTag("Enemy").Length);
+		Assert.Equal(1, Count("Enemy5(Clone)"));
 		KillAll();
 		Run("frames 200");
 		Assert.Equal("win", Application.loadedLevelName);

@@ -87,6 +87,13 @@ public class PlayerTests : Play {
 		Assert.Equal(1, Find<Statistics>("Statistics").CurrentEnemiesKilledByRocket);
 		Assert.True(Find<OverviewCamera>("OverviewCamera").CameraShake > 0);
 		Assert.Null(GameObject.Find("Smoke").transform.parent);
+
+		enemy = Dummy(new Vector3(0, 0, 4), 8);
+		Run("hold mouse 0;frames 1;release mouse 0");
+		rocket = Find<RocketShot>("RocketShot(Clone)");
+		for (int i = 0; i < 150 && rocket; i++) Run("frames 1");
+		Assert.Equal(0, enemy.Health);
+		Assert.Equal(2, Find<Statistics>("Statistics").CurrentEnemiesKilledByRocket);
 	}
 
 	[Fact]
@@ -97,9 +104,10 @@ public class PlayerTests : Play {
 		Assert.Equal(0, Count("LaserShot(Clone)"));
 		Run("hold mouse 0;frames 200");
 		Assert.True(GameObject.Find("PowerUp").particleEmitter.emit);
+		Assert.Equal(2, Host.sounds.FindAll(s => s == "LaserShotPowerUpSound").Count);
 		Run("release mouse 0;frames 1");
 		Assert.Equal(0.2f, Find<LineRenderer>("LaserShot(Clone)").startWidth, 4);
-		Assert.Equal(10, Find<Statistics>("Statistics").CurrentLaserShots);
+		Assert.Equal(1, Find<Statistics>("Statistics").CurrentLaserShots);
 		Assert.False(GameObject.Find("PowerUp").particleEmitter.emit);
 		Run("frames 2");
 		Assert.False(enemy);
@@ -250,6 +258,8 @@ public class PlayerTests : Play {
 		Run("hold p;frames 1;release p;hold mouse 0;frames 1;release mouse 0");
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(98, third.GunAmmo);
+		Run("hold 3;frames 1;release 3;hold mouse 0;frames 30;release mouse 0");
+		Assert.Single(Host.sounds, "LaserShotPowerUpSound");
 		third.Shield = 50;
 		third.Health = 10;
 		Run("frames 1");

@@ -131,7 +131,9 @@ public class Enemy : MonoBehaviour {
 						ObjectCopy.GetComponent<EnemyShot>().Damage = AttackDamage;
 					} else if (AttackType == 3) {
 						// A type 3 enemy's attack is its own death, which scatters shots from Die.
+						// Returning keeps the health check below from dying a second time.
 						Die();
+						return;
 					}
 				}
 				this.animation.Play("Attack");

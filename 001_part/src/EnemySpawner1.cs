@@ -52,14 +52,15 @@ public class EnemySpawner1 : MonoBehaviour
 	private bool StartNewLevel;
 	private UnityScript.Lang.Array EnemiesLeft = new UnityScript.Lang.Array();
 	private bool Firstlevel = true;
+	private bool GameLost;
 	public GUISkin GUIskin;
 	private float GUIbar1Height;
 	private float GUIbar2Height;
 	
 	public virtual void Start ()
 	{
-		// SpawnOrder is never cleared. Entries queued here remain when Update raises CurrentLevel
-		// and LevelSetup pushes the next wave on top.
+		// LevelSetup clears SpawnOrder first, so the queue filled here is replaced when Update
+		// raises CurrentLevel for the first wave.
 		LevelSetup();
 	}
 	
@@ -127,8 +128,9 @@ public class EnemySpawner1 : MonoBehaviour
 			}
 		}
 		
-		if (Target && Target.GetComponent<PlayerControls>().Health <= 0)
+		if (Target && Target.GetComponent<PlayerControls>().Health <= 0 && !GameLost)
 		{
+			GameLost = true;
 			GameObject.Find("Statistics").GetComponent<Statistics>().RecordStatistics();
 			// The lose scene loads 3 seconds later through LoseGame.
 			StartCoroutine(LoseGame());
@@ -137,6 +139,7 @@ public class EnemySpawner1 : MonoBehaviour
 	
 	public virtual void LevelSetup ()
 	{
+		SpawnOrder.Clear();
 		// Example: start 20, increase 5, level 3 gives 30 of that type.
 		Enemy1Count = Enemy1CountStart + Enemy1CountIncrease * (CurrentLevel - 1);
 		Enemy2Count = Enemy2CountStart + Enemy2CountIncrease * (CurrentLevel - 1);

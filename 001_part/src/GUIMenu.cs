@@ -97,9 +97,10 @@ public class GUIMenu : MonoBehaviour {
 							if (StartTexture) {
 								GUI.DrawTexture(new Rect(MENUPosX, MENUPosY, 512, 512), StartTexture);
 							}
-							// GetKeyDown fires once per press, so the scene load is requested only
+							// GetKeyDown holds through every OnGUI call of the frame, so the click
+							// is taken in the repaint pass alone and the scene load is requested
 							// once.
-							if (Input.GetKeyDown("mouse 0")) {
+							if (Input.GetKeyDown("mouse 0") && Event.current.type == EventType.Repaint) {
 								audio.PlayOneShot(ClickSound);
 								Application.LoadLevel("game");
 							}
@@ -129,7 +130,7 @@ public class GUIMenu : MonoBehaviour {
 							if (MoreTexture) {
 								GUI.DrawTexture(new Rect(MENUPosX, MENUPosY, 512, 512), MoreTexture);
 							}
-							if (Input.GetKeyDown("mouse 0")) {
+							if (Input.GetKeyDown("mouse 0") && Event.current.type == EventType.Repaint) {
 								audio.PlayOneShot(ClickSound);
 								Application.OpenURL("http://www.gameportal.example/more");
 							}

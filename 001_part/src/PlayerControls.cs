@@ -359,12 +359,16 @@ public class PlayerControls : MonoBehaviour
 					
 					PowerUp.particleEmitter.emit = true;
 					
-					if (LaserShotPowerUpSound)
+					// The power-up sound starts once, on the press that begins the charge.
+					if (LaserShotPowerUpSound && Input.GetKeyDown("mouse 0"))
 						audio.PlayOneShot(LaserShotPowerUpSound);
 				}
 				
-				// A release before LaserShotRate has passed fires nothing but keeps the
-				// accumulated charge, because TimeSinceLaserPowerUp is only reset after a shot.
+				// Any release stops the power-up glow. A release before LaserShotRate has passed
+				// fires nothing but keeps the accumulated charge, because TimeSinceLaserPowerUp is
+				// only reset after a shot.
+				if (Input.GetKeyUp("mouse 0"))
+					PowerUp.particleEmitter.emit = false;
 				if (Input.GetKeyUp("mouse 0") && TimeSinceLastLaserShot > LaserShotRate){
 					TimeSinceLastLaserShot = 0;
 					// Damage scales linearly with charge time, which is capped at
@@ -396,7 +400,7 @@ public class PlayerControls : MonoBehaviour
 					
 					PowerUp.particleEmitter.emit = false;
 					
-					RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots"), LaserShotDamage));
+					RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots"), 1));
 					audio.PlayOneShot(LaserShotSound);
 				}
 			}
@@ -438,7 +442,7 @@ public class PlayerControls : MonoBehaviour
 			else if (Shield != MaxShield)
 				Shield = MaxShield;
 				
-			Mathf.Clamp(Shield, 0, MaxShield);
+			Shield = Mathf.Clamp(Shield, 0, MaxShield);
 			
 			// Each burn emitter switches on at a lower health fraction, so 1 to 5 emitters run as
 			// health falls from 50% to 10% of the starting value; with 100 max, health 25 lights

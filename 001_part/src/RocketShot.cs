@@ -106,20 +106,20 @@ public class RocketShot : MonoBehaviour
         }
         Destroy(this.gameObject);
         GameObject[] Enemies = ((GameObject[])(GameObject.FindGameObjectsWithTag("Enemy")));
-        // Splash damage: every enemy within HitRange loses 40% of Damage, rounded; Damage 5 gives
-        // 2.
+        // Splash damage: every enemy within HitRange that still has health loses 40% of Damage,
+        // rounded; Damage 5 gives 2.
         for (int i = 0, _b = Enemies.Length; (i < _b); i++)
         {
-            if ((Vector3.Distance(((Vector3)(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(Enemies[i], "transform"), "position"))), this.transform.position) < this.HitRange))
+            if ((Vector3.Distance(((Vector3)(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(Enemies[i], "transform"), "position"))), this.transform.position) < this.HitRange) && !RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(Enemies[i], "GetComponent", new object[] { "Enemy" }, typeof(MonoBehaviour)), "Health"), 0)))
             {
                 RuntimeServices.SetProperty(UnityRuntimeServices.Invoke(Enemies[i], "GetComponent", new object[] { "Enemy" }, typeof(MonoBehaviour)), "Health", RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(Enemies[i], "GetComponent", new object[] { "Enemy" }, typeof(MonoBehaviour)), "Health"), Mathf.Round((this.Damage * 0.4f))));
                 if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(Enemies[i], "GetComponent", new object[] { "Enemy" }, typeof(MonoBehaviour)), "Health"), 0)))
                     RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentEnemiesKilledByRocket", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentEnemiesKilledByRocket"), 1));
             }
         }
-        // A directly hit enemy takes full Damage in addition to any splash it already took, and
-        // can be counted as a rocket kill twice.
-        if (collision.collider.tag == "Enemy")
+        // A directly hit enemy that still has health after the splash takes full Damage as well,
+        // so no kill is counted twice.
+        if (collision.collider.tag == "Enemy" && !RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", UnityRuntimeServices.GetProperty(collision.transform.GetComponent("Enemy"), "Health"), 0)))
         {
             RuntimeServices.SetProperty(collision.transform.GetComponent("Enemy"), "Health", RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(collision.transform.GetComponent("Enemy"), "Health"), this.Damage));
             if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", UnityRuntimeServices.GetProperty(collision.transform.GetComponent("Enemy"), "Health"), 0)))

@@ -354,11 +354,15 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 				if (LaserTipRotation <10 * 200)
 					LaserTipRotation += TimeSinceLaserPowerUp * 10 * 5;
 				PowerUp.GetComponent<ParticleEmitter>().emit = true;
-				if (LaserShotPowerUpSound)
+				// The charge sound starts once, on the press that begins the charge.
+				if (LaserShotPowerUpSound && Input.GetKeyDown("mouse 0"))
 					audio.PlayOneShot(LaserShotPowerUpSound);
 			}
 			// Firing happens on release, and only once the cooldown has passed. A release that
-			// comes too early fires nothing and leaves the charge time as it was.
+			// comes too early fires nothing and leaves the charge time as it was; any release
+			// stops the power-up glow.
+			if (Input.GetKeyUp("mouse 0"))
+				PowerUp.GetComponent<ParticleEmitter>().emit = false;
 			if (Input.GetKeyUp("mouse 0")&&TimeSinceLastLaserShot > LaserShotRate){
 				TimeSinceLastLaserShot = 0;
 				// Damage scales linearly with charge time, which is capped at
@@ -391,7 +395,7 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 				UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]{new UnityRuntimeServices.MemberValueTypeChange(ObjectCopy, "particleEmitter", muzzleEmitter)});
 				PowerUp.GetComponent<ParticleEmitter>().emit = false;
 				object laserShots = RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots"),
-				LaserShotDamage);
+				1);
 				RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots", laserShots);
 				audio.PlayOneShot(LaserShotSound);
 			}
@@ -428,7 +432,7 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 			Shield += ShieldRegenerate;
 		else if (Shield != MaxShield)
 			Shield = MaxShield;
-		Mathf.Clamp(Shield, 0, MaxShield);
+		Shield = Mathf.Clamp(Shield, 0, MaxShield);
 		#endregion
 		// The burn thresholds stack: at 10% health all five emitters are on, and above 50% none
 		// are.
