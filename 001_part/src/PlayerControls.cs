@@ -398,8 +398,6 @@ public class PlayerControls : MonoBehaviour
 					((Transform)ObjectCopy).particleEmitter.minEmission = LaserShotDamage * 2;
 					((Transform)ObjectCopy).particleEmitter.maxEmission = LaserShotDamage * 4;
 					
-					PowerUp.particleEmitter.emit = false;
-					
 					RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots"), 1));
 					audio.PlayOneShot(LaserShotSound);
 				}

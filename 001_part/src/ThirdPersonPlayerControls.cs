@@ -393,7 +393,6 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 				muzzleEmitter = UnityRuntimeServices.GetProperty(ObjectCopy, "particleEmitter");
 				RuntimeServices.SetProperty(muzzleEmitter, "maxEmission", maxEmission);
 				UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]{new UnityRuntimeServices.MemberValueTypeChange(ObjectCopy, "particleEmitter", muzzleEmitter)});
-				PowerUp.GetComponent<ParticleEmitter>().emit = false;
 				object laserShots = RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots"),
 				1);
 				RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots", laserShots);
