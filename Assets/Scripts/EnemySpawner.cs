@@ -71,7 +71,6 @@ public class EnemySpawner : MonoBehaviour
 	
 	public virtual void Update ()
 	{
-		var flag1 = true;
 		TimeSinceLevelDelay += Time.deltaTime;
 		if (TimeSinceLevelDelay > LevelDelay)
 		{
@@ -81,7 +80,7 @@ public class EnemySpawner : MonoBehaviour
 			{
 				if (CurrentLevel < LastLevel)
 				{
-					if (Firstlevel == flag1)
+					if (Firstlevel)
 					{
 						Firstlevel = false;
 					}
@@ -99,7 +98,7 @@ public class EnemySpawner : MonoBehaviour
 			}
 		}
 		
-		if (EnemiesSpawning == flag1)
+		if (EnemiesSpawning)
 		{
 			TimeSinceLastSpawn += Time.deltaTime;
 			if (TimeSinceLastSpawn > SpawnDelay)
@@ -190,13 +189,12 @@ public class EnemySpawner : MonoBehaviour
 	
 	public virtual void OnGUI ()
 	{
-		var flag1 = true;
 		GUI.skin = GUIskin;
 		// Both banners share one rect position. Their animated heights decide which one is
 		// visible.
 		GUI.Box(new Rect(0, (Screen.height * 0.8f), Screen.width, GUIbar1Height), "E N E M I E S   A N N I H I L A T E D !", new GUIStyle("Wave"));
 		GUI.Box(new Rect(0, (Screen.height * 0.8f), Screen.width, GUIbar2Height), ("P R E P A R E  F O R   W A V E  " + (CurrentLevel + 1)), new GUIStyle("Wave"));
-		if (Firstlevel != flag1)
+		if (!Firstlevel)
 		{
 			// The cleared banner eases toward 64 px for the first 20% of the delay and holds. It
 			// then shrinks toward 0 between 30% and 50%. With LevelDelay 3 it grows over 0-0.6 s

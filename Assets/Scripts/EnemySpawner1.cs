@@ -66,7 +66,6 @@ public class EnemySpawner1 : MonoBehaviour
 	
 	public virtual void Update ()
 	{
-		var flag1 = true;
 		TimeSinceLevelDelay += Time.deltaTime;
 		if (TimeSinceLevelDelay > LevelDelay)
 		{
@@ -76,7 +75,7 @@ public class EnemySpawner1 : MonoBehaviour
 			{
 				if (CurrentLevel < LastLevel)
 				{
-					if (Firstlevel == flag1)
+					if (Firstlevel)
 					{
 						Firstlevel = false;
 					}
@@ -94,7 +93,7 @@ public class EnemySpawner1 : MonoBehaviour
 			}
 		}
 		
-		if (EnemiesSpawning == flag1)
+		if (EnemiesSpawning)
 		{
 			TimeSinceLastSpawn += Time.deltaTime;
 			if (TimeSinceLastSpawn > SpawnDelay)
@@ -179,11 +178,10 @@ public class EnemySpawner1 : MonoBehaviour
 	
 	public virtual void OnGUI ()
 	{
-		var flag1 = true;
 		GUI.skin = GUIskin;
 		GUI.Box(new Rect(0, (Screen.height * 0.8f), Screen.width, GUIbar1Height), "E N E M I E S   A N N I H I L A T E D !", new GUIStyle("Wave"));
 		GUI.Box(new Rect(0, (Screen.height * 0.8f), Screen.width, GUIbar2Height), ("P R E P A R E  F O R   W A V E  " + (CurrentLevel + 1)), new GUIStyle("Wave"));
-		if (Firstlevel != flag1)
+		if (!Firstlevel)
 		{
 			// The cleared banner grows toward 64 px over the first 20% of the delay, then
 			// collapses between 30% and 50%.

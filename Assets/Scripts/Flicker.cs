@@ -8,11 +8,10 @@ public class Flicker : MonoBehaviour
 {
 	public virtual void Update ()
 	{
-		var flag1 = true;
 		// About one frame in ten toggles the light, so the flicker rate follows frame rate.
 		if (UnityEngine.Random.value > 0.9f)
 		{
-			if (light.enabled == flag1)
+			if (light.enabled)
 			{
 				light.enabled = false;
 			}

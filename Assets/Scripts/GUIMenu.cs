@@ -61,7 +61,6 @@ public class GUIMenu : MonoBehaviour {
 	}
 	
 	public virtual void OnGUI () {
-		bool p = true;
 		GUI.skin = GUIskin;
 		// The scale drops by 0.1 per OnGUI call, and OnGUI can run several times a frame. Once it
 		// is at or below 5 it snaps straight to 1, so going from 12 takes about 70 calls.
@@ -139,14 +138,14 @@ public class GUIMenu : MonoBehaviour {
 				}
 			}
 			// Both panels are drawn only while timeScale is 1, the same as the hover zones.
-			if (ShowControls == p) {
+			if (ShowControls) {
 				GUI.Box(new Rect(Screen.width * 0.5f - 400, Screen.height * 0.5f - 200, 800, 400), "PLAYER CONTROLS" + "\nMove with W/A/S/D. You can move around in 8 directions." + "\nSpin the Mouse Wheel or press 1/2/3 to switch weapons." + "\nHold Left Mouse Button (LMB) to Fire the Gun or Rocket." + "\nHold LMB to power up laser,then release to shoot." + "\nHOW TO SURVIVE" + "\nFight wave after wave of monsters. Keep moving to avoid being hit" + "\nYour shield will protect you from projectiles, but not from melee attacks." + "\nYour shield recharges over time, but not your Health." + "\nPick Up repair kits from enemies. You can also pick up Gun/Rocket Ammo.");
 				if (GUI.Button(new Rect(Screen.width * 0.1f - 50, Screen.height * 0.9f - 50, 100, 100), "BACK")) {
 					audio.PlayOneShot(ClickSound);
 					ShowControls = false;
 				}
 			}
-			if (ShowStats == p) {
+			if (ShowStats) {
 				// DistanceWalked is an int, so /10 truncates before Round: 57 shows 5 m.
 				// TimePlayed is a float, so 170 gives 2.83, shown as 3 minutes.
 				GUI.Box(new Rect(Screen.width * 0.5f - 200, Screen.height * 0.5f - 200, 400, 400), "Highest Score " + HighScore + "\nHighest Wave " + HighestWave + "\nBullets Fired " + GunShots + "\nRockets Launched " + RocketShots + "\nLasers Unleashed " + LaserShots + "\nEnemies Shredded " + EnemiesKilledByGun + "\nEnemies Blown to pieces " + EnemiesKilledByRocket + "\nEnemies Melted " + EnemiesKilledByLaser + "\nDistance Walked " + Mathf.Round(DistanceWalked / 10) + " m" + "\nTime Spent Playing " + Mathf.Round(TimePlayed / 60) + " minutes");

@@ -192,11 +192,10 @@ public class PlayerControls : MonoBehaviour
 			else if (Input.GetKey ("s") && Input.GetKey ("d")) RotateTarget = new Vector3(270, 225, 0);
 			else if (Input.GetKey ("s") && Input.GetKey ("a")) RotateTarget = new Vector3(270, 315, 0);
 		
-			float y = transform.eulerAngles.y;
 			// Turns the whole mech 10% of the way each frame from the lower body's current yaw
 			// toward RotateTarget; the step is per frame, not scaled by deltaTime, and the raw
 			// angle difference can take the long way around past 0/360.
-			transform.eulerAngles = new Vector3(transform.eulerAngles.x, y = transform.eulerAngles.y - (LowerBody.eulerAngles.y - RotateTarget.y) * 0.1f , transform.eulerAngles.z);
+			transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y - (LowerBody.eulerAngles.y - RotateTarget.y) * 0.1f , transform.eulerAngles.z);
 			LowerBody.animation.Play("Walk");
 			// The dominant axis picks the walk animation speed, and its absolute per-frame speed
 			// is added to the walked distance, so the total depends on frame rate rather than
@@ -222,7 +221,6 @@ public class PlayerControls : MonoBehaviour
 			if (playerPlane.Raycast (ray, out hitdist)) 
 			{
 				Vector3 targetPoint = ray.GetPoint(hitdist);
-				Quaternion targetRotation = Quaternion.LookRotation(targetPoint - transform.position);
 				Reticle.position = targetPoint;
 				UpperBody.LookAt(Reticle.position + new Vector3(0, 0.75f, 0));
 				// Clears the x tilt that LookAt added for the 0.75 raised target, so the upper
@@ -333,7 +331,7 @@ public class PlayerControls : MonoBehaviour
 						// be set; otherwise ObjectCopy still holds an earlier spawn or nothing.
 						MuzzleCopy =   Instantiate(RocketShotMuzzle, (Vector3)UnityRuntimeServices.GetProperty(ObjectCopy, "position"), UpperBody.rotation);
 						UnityRuntimeServices.Invoke(MuzzleCopy, "Translate", new object[] {
-									RuntimeServices.InvokeBinaryOperator("op_Multiply", UnityRuntimeServices.GetProperty(((Transform)UnityRuntimeServices.GetProperty(MuzzleCopy, "transform")), "forward"), 0.1f), Space.World}, typeof(MonoBehaviour));
+									RuntimeServices.InvokeBinaryOperator("op_Multiply", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(MuzzleCopy, "transform"), "forward"), 0.1f), Space.World}, typeof(MonoBehaviour));
 									
 					}
 					
@@ -385,9 +383,9 @@ public class PlayerControls : MonoBehaviour
 					LaserShotWidth = LaserShotMinWidth + (LaserShotMaxWidth - LaserShotMinWidth) * (TimeSinceLaserPowerUp / LaserShotPowerUpTime);
 					((LineRenderer)UnityRuntimeServices.Invoke(ObjectCopy, "GetComponent", new object[] {
 									"LineRenderer"}, typeof(MonoBehaviour))).SetWidth(LaserShotWidth, LaserShotWidth);
-					RuntimeServices.SetProperty(UnityRuntimeServices.Invoke(((Transform)UnityRuntimeServices.GetProperty(ObjectCopy, "transform")), "GetComponent", new object[] {
+					RuntimeServices.SetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(ObjectCopy, "transform"), "GetComponent", new object[] {
 									"LaserShot"}, typeof(MonoBehaviour)), "LaserWidth", LaserShotWidth);
-					RuntimeServices.SetProperty(UnityRuntimeServices.Invoke(((Transform)UnityRuntimeServices.GetProperty(ObjectCopy, "transform")), "GetComponent", new object[] {
+					RuntimeServices.SetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(ObjectCopy, "transform"), "GetComponent", new object[] {
 									"LaserShot"}, typeof(MonoBehaviour)), "Damage", LaserShotDamage);
 					
 					// Reset only after damage and width have been computed from the charge; moving
@@ -521,10 +519,10 @@ public class PlayerControls : MonoBehaviour
 		// Bars are only drawn inside (0, max]; a full bar is 152 pixels, so health 50 of 100 draws
 		// 76.
 		if (Health >0 && Health <= MaxHealth)
-			GUI.Box(new Rect(HUDPosX+17, HUDPosY+11, 152 * (Health/MaxHealth), 32), string. Empty, "Health");
+			GUI.Box(new Rect(HUDPosX+17, HUDPosY+11, 152 * (Health/MaxHealth), 32), string.Empty, "Health");
 	
 		if (Shield >0 && Shield <= MaxShield)
-			GUI.Box(new Rect(HUDPosX+17, HUDPosY+64, 152 * (Shield/MaxShield), 32), string. Empty, "Shield");
+			GUI.Box(new Rect(HUDPosX+17, HUDPosY+64, 152 * (Shield/MaxShield), 32), string.Empty, "Shield");
 			
 		if (CurrentWeapon == 1){
 			GUI.DrawTexture(new Rect(HUDPosX+147, HUDPosY-21, 128, 128), HUDGunTexture);

@@ -67,7 +67,7 @@ public class RocketShot : MonoBehaviour
         {
             // Runs exactly once, in the same frame it is entered, before thrust begins.
             this.State = 2;
-            if ((bool)this.ThrottleEffect)
+            if (this.ThrottleEffect)
                 Instantiate(this.ThrottleEffect, this.transform.position, this.transform.rotation);
         }
         if (this.State == 2)
@@ -92,27 +92,27 @@ public class RocketShot : MonoBehaviour
         Quaternion hitRotation = Quaternion.FromToRotation(Vector3.up, contactPoint.normal);
         Vector3 contactPointPos = contactPoint.point;
         // The shake value is an integer from 15 to 29; the camera counts it down one per frame.
-        if ((bool)GameObject.Find("OverviewCamera").GetComponent("OverviewCamera"))
+        if (GameObject.Find("OverviewCamera").GetComponent("OverviewCamera"))
             RuntimeServices.SetProperty(GameObject.Find("OverviewCamera").GetComponent("OverviewCamera"), "CameraShake", Random.Range(15, 30));
-        if ((bool)this.HitSound)
+        if (this.HitSound)
             this.audio.PlayOneShot(this.HitSound);
-        if ((bool)this.RocketShotHit)
+        if (this.RocketShotHit)
             Instantiate(this.RocketShotHit, contactPointPos, hitRotation);
-        if ((bool)this.transform.Find("Smoke"))
+        if (this.transform.Find("Smoke"))
         {
-            ((ParticleEmitter)(this.transform.Find("Smoke")).particleEmitter).emit = false;
+            this.transform.Find("Smoke").particleEmitter.emit = false;
             // Unparenting the smoke lets its trail outlive the rocket.
             this.transform.Find("Smoke").parent = null;
         }
         Destroy(this.gameObject);
-        GameObject[] Enemies = ((GameObject[])(GameObject.FindGameObjectsWithTag("Enemy")));
+        GameObject[] Enemies = GameObject.FindGameObjectsWithTag("Enemy");
         // Splash damage: every enemy within HitRange that still has health loses 40% of Damage,
         // rounded; Damage 5 gives 2.
-        for (int i = 0, _b = Enemies.Length; (i < _b); i++)
+        for (int i = 0; i < Enemies.Length; i++)
         {
-            if ((Vector3.Distance(((Vector3)(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(Enemies[i], "transform"), "position"))), this.transform.position) < this.HitRange) && !RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(Enemies[i], "GetComponent", new object[] { "Enemy" }, typeof(MonoBehaviour)), "Health"), 0)))
+            if ((Vector3.Distance((Vector3)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(Enemies[i], "transform"), "position"), this.transform.position) < this.HitRange) && !RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(Enemies[i], "GetComponent", new object[] { "Enemy" }, typeof(MonoBehaviour)), "Health"), 0)))
             {
-                RuntimeServices.SetProperty(UnityRuntimeServices.Invoke(Enemies[i], "GetComponent", new object[] { "Enemy" }, typeof(MonoBehaviour)), "Health", RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(Enemies[i], "GetComponent", new object[] { "Enemy" }, typeof(MonoBehaviour)), "Health"), Mathf.Round((this.Damage * 0.4f))));
+                RuntimeServices.SetProperty(UnityRuntimeServices.Invoke(Enemies[i], "GetComponent", new object[] { "Enemy" }, typeof(MonoBehaviour)), "Health", RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(Enemies[i], "GetComponent", new object[] { "Enemy" }, typeof(MonoBehaviour)), "Health"), Mathf.Round(this.Damage * 0.4f)));
                 if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(Enemies[i], "GetComponent", new object[] { "Enemy" }, typeof(MonoBehaviour)), "Health"), 0)))
                     RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentEnemiesKilledByRocket", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentEnemiesKilledByRocket"), 1));
             }

@@ -8,7 +8,7 @@ public class Shield : MonoBehaviour
     public virtual void Update()
     {
         // Nothing happens without a target, so the shield then neither follows nor fades.
-        if ((bool)this.Target)
+        if (this.Target)
         {
             this.transform.position = this.Target.position + Vector3.up * 0.3f;
             Color color = this.renderer.material.color;

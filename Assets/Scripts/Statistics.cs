@@ -91,7 +91,7 @@ public class Statistics : MonoBehaviour
         PlayerPrefs.SetInt("EnemiesKilledByLaser", this.EnemiesKilledByLaser);
         PlayerPrefs.SetInt("DistanceWalked", this.DistanceWalked);
         // Truncates the float total; 12.9 seconds is saved as 12.
-        PlayerPrefs.SetInt("TimePlayed", ((int)(this.TimePlayed)));
+        PlayerPrefs.SetInt("TimePlayed", (int)this.TimePlayed);
     }
 
     public virtual void Main()

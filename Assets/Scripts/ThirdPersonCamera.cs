@@ -23,7 +23,7 @@ public class ThirdPersonCamera : MonoBehaviour
 
     public virtual void Update()
     {
-        if ((bool)this.CameraTarget)
+        if (this.CameraTarget)
         {
             this.transform.position = new Vector3(this.InitialPosition.x + this.CameraTarget.position.x, this.transform.position.y, this.transform.position.z);
             this.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, this.InitialPosition.z + this.CameraTarget.position.z);
@@ -32,7 +32,7 @@ public class ThirdPersonCamera : MonoBehaviour
             if (!(this.CameraShake <= 0))
             {
                 this.CameraShake -= 1;
-                this.transform.position = ((Vector3)(((Vector3)(this.transform.position)) + new Vector3(Random.value - 0.5f, Random.value - 0.5f, Random.value - 0.5f) * this.CameraShake * 0.002f));
+                this.transform.position = this.transform.position + new Vector3(Random.value - 0.5f, Random.value - 0.5f, Random.value - 0.5f) * this.CameraShake * 0.002f;
             }
         }
     }

@@ -195,9 +195,8 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 		// The body yaw eases toward RotateTarget by 10% of the gap each frame, and the gap is
 		// measured from LowerBody's yaw. With LowerBody at 0 and a target of 90, the yaw moves by
 		// +9 this frame.
-		float bodyAngleY = transform.eulerAngles.y - (LowerBody.eulerAngles.y - RotateTarget.y) * 0.1f;
 		Vector3 bodyAngles = transform.eulerAngles;
-		bodyAngles.y = bodyAngleY;
+		bodyAngles.y = transform.eulerAngles.y - (LowerBody.eulerAngles.y - RotateTarget.y) * 0.1f;
 		transform.eulerAngles = bodyAngles;
 		LowerBody.animation.Play("Walk");
 		// The axis with the larger speed magnitude drives the walk animation speed and the
@@ -206,14 +205,12 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 		if (Mathf.Abs(SpeedX) > Mathf.Abs(SpeedY)){
 			LowerBody.animation["Walk"].speed = SpeedX * 2;
 			Speed = SpeedX;
-			object distanceWalked = RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentDistanceWalked"), Mathf.Abs(SpeedX));
-			RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentDistanceWalked", distanceWalked);
+			RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentDistanceWalked", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentDistanceWalked"), Mathf.Abs(SpeedX)));
 		}
 		else{
 			LowerBody.animation["Walk"].speed = SpeedY * 2;
 			Speed = SpeedY;
-			object distanceWalked = RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentDistanceWalked"), Mathf.Abs(SpeedY));
-			RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentDistanceWalked", distanceWalked);
+			RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentDistanceWalked", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentDistanceWalked"), Mathf.Abs(SpeedY)));
 		}
 		#endregion
 		#region Upper Body Rotation to Mouse
@@ -224,7 +221,6 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 		float hit = 0.0f;
 		if (plane.Raycast(ray, out hit)){	
 			Vector3 targetPoint = ray.GetPoint(hit);
-			Quaternion targetRotation = Quaternion.LookRotation(targetPoint - transform.position);
 			Reticle.position = targetPoint;
 			// Looks at a point 0.75 above the reticle, then zeroes the pitch so the upper body
 			// only turns in yaw.
@@ -260,8 +256,7 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 					if (GunShotMuzzle){
 						ObjectCopy = Instantiate(GunShotMuzzle, LeftGun.position, LeftGun.rotation);
 						UnityRuntimeServices.Invoke(ObjectCopy, "Translate", new object[]{LeftGun.right *0.2f, Space.World}, typeof(MonoBehaviour));
-						Vector3 muzzleScale = new Vector3(Random.Range(0.5f, 1), Random.Range(0.3f, 0.6f), Random.Range(0.3f, 0.6f));
-						RuntimeServices.SetProperty(ObjectCopy, "localScale", muzzleScale);
+						RuntimeServices.SetProperty(ObjectCopy, "localScale", new Vector3(Random.Range(0.5f, 1), Random.Range(0.3f, 0.6f), Random.Range(0.3f, 0.6f)));
 						object muzzleObject = UnityRuntimeServices.GetProperty(ObjectCopy, "gameObject");
 						if (!(muzzleObject is UnityEngine.Object))
 							muzzleObject = RuntimeServices.Coerce(muzzleObject, typeof(UnityEngine.Object));
@@ -270,8 +265,7 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 						UnityEngine.Object.Destroy((UnityEngine.Object) muzzleObject, 0.1f);
 						ObjectCopy = Instantiate(GunShotMuzzle, RightGun.position, LeftGun.rotation);
 						UnityRuntimeServices.Invoke(ObjectCopy, "Translate", new object[]{RightGun.right *-0.2f, Space.World}, typeof(MonoBehaviour));
-						muzzleScale = new Vector3(Random.Range(0.5f, 1), Random.Range(0.3f, 0.6f), Random.Range(0.3f, 0.6f));
-						RuntimeServices.SetProperty(ObjectCopy, "localScale", muzzleScale);
+						RuntimeServices.SetProperty(ObjectCopy, "localScale", new Vector3(Random.Range(0.5f, 1), Random.Range(0.3f, 0.6f), Random.Range(0.3f, 0.6f)));
 						muzzleObject = UnityRuntimeServices.GetProperty(ObjectCopy, "gameObject");
 						if (!(muzzleObject is UnityEngine.Object))
 							muzzleObject = RuntimeServices.Coerce(muzzleObject, typeof(UnityEngine.Object));
@@ -302,9 +296,7 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 					// Each volley fires two rounds, one per gun. The ammo check only requires more
 					// than zero.
 					GunAmmo -= 2;
-					object gunShots = RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentGunShots"),
-					2);
-					RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentGunShots", gunShots);
+					RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentGunShots", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentGunShots"), 2));
 					audio.PlayOneShot(GunShotSound);
 				}
 				// Barrel spin is refreshed on every frame the button is held, even when the
@@ -337,9 +329,7 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 					UnityRuntimeServices.Invoke(MuzzleCopy, "Translate", new object[]{RuntimeServices.InvokeBinaryOperator("op_Multiply", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(MuzzleCopy, "transform"), "forward"), 0.1f), Space.World}, typeof(MonoBehaviour));
 				}
 				RocketAmmo -= 1;
-				object rocketShots = RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"),
-				"CurrentRocketShots"), 1);
-				RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentRocketShots", rocketShots);
+				RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentRocketShots", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentRocketShots"), 1));
 				audio.PlayOneShot(RocketShotSound);
 			}
 		}
@@ -351,8 +341,8 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 				TimeSinceLaserPowerUp += Time.deltaTime;
 				if (TimeSinceLaserPowerUp > LaserShotPowerUpTime)
 					TimeSinceLaserPowerUp = LaserShotPowerUpTime;
-				if (LaserTipRotation <10 * 200)
-					LaserTipRotation += TimeSinceLaserPowerUp * 10 * 5;
+				if (LaserTipRotation < 2000)
+					LaserTipRotation += TimeSinceLaserPowerUp * 50;
 				PowerUp.GetComponent<ParticleEmitter>().emit = true;
 				// The charge sound starts once, on the press that begins the charge.
 				if (LaserShotPowerUpSound && Input.GetKeyDown("mouse 0"))
@@ -382,20 +372,16 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 				ObjectCopy = Instantiate(LaserShotMuzzle, LaserTip.position, UpperBody.rotation);
 				// Muzzle particle count follows damage: minEmission is 2x and maxEmission is 4x
 				// the damage. 5.5 damage gives 11 to 22.
-				float minEmission = LaserShotDamage * 2;
 				object muzzleEmitter = UnityRuntimeServices.GetProperty(ObjectCopy, "particleEmitter");
-				RuntimeServices.SetProperty(muzzleEmitter, "minEmission", minEmission);
+				RuntimeServices.SetProperty(muzzleEmitter, "minEmission", LaserShotDamage * 2);
 				// The emitter is fetched as a value and then written back through
 				// PropagateValueTypeChanges. Without that write-back the emission change would not
 				// reach the instance.
 				UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]{new UnityRuntimeServices.MemberValueTypeChange(ObjectCopy, "particleEmitter", muzzleEmitter)});
-				float maxEmission = LaserShotDamage * 4;
 				muzzleEmitter = UnityRuntimeServices.GetProperty(ObjectCopy, "particleEmitter");
-				RuntimeServices.SetProperty(muzzleEmitter, "maxEmission", maxEmission);
+				RuntimeServices.SetProperty(muzzleEmitter, "maxEmission", LaserShotDamage * 4);
 				UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]{new UnityRuntimeServices.MemberValueTypeChange(ObjectCopy, "particleEmitter", muzzleEmitter)});
-				object laserShots = RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots"),
-				1);
-				RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots", laserShots);
+				RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentLaserShots"), 1));
 				audio.PlayOneShot(LaserShotSound);
 			}
 		}
@@ -460,27 +446,27 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 		if (Health <= 0){
 			Instantiate(DeadEffect, transform.position, transform.rotation);
 			LeftGun.gameObject.AddComponent<Rigidbody>();
-			LeftGun.rigidbody.AddForceAtPosition (Vector3.one * 25 * 2, transform.position);
+			LeftGun.rigidbody.AddForceAtPosition (Vector3.one * 50, transform.position);
 			LeftGun.gameObject.AddComponent<BoxCollider>();
 			LeftGun.parent = null;
 			RightGun.gameObject.AddComponent<Rigidbody>();
-			RightGun.rigidbody.AddForceAtPosition (Vector3.one * -25 * 2, transform.position);
+			RightGun.rigidbody.AddForceAtPosition (Vector3.one * -50, transform.position);
 			RightGun.gameObject.AddComponent<BoxCollider>();
 			RightGun.parent = null;
 			LeftGunTip.gameObject.AddComponent<Rigidbody>();
-			LeftGunTip.rigidbody.AddForceAtPosition (Vector3.one * 25 * 2, transform.position);
+			LeftGunTip.rigidbody.AddForceAtPosition (Vector3.one * 50, transform.position);
 			LeftGunTip.gameObject.AddComponent<BoxCollider>();
 			LeftGunTip.parent = null;
 			RightGunTip.gameObject.AddComponent<Rigidbody>();
-			RightGunTip.rigidbody.AddForceAtPosition (Vector3.one * -25 * 2, transform.position);
+			RightGunTip.rigidbody.AddForceAtPosition (Vector3.one * -50, transform.position);
 			RightGunTip.gameObject.AddComponent<BoxCollider>();
 			RightGunTip.parent = null;
 			LaserTip.gameObject.AddComponent<Rigidbody>();
-			LaserTip.rigidbody.AddForceAtPosition (Vector3.one * 25 * 2, transform.position);
+			LaserTip.rigidbody.AddForceAtPosition (Vector3.one * 50, transform.position);
 			LaserTip.gameObject.AddComponent<BoxCollider>();
 			LaserTip.parent = null;
 			Rocket.gameObject.AddComponent<Rigidbody>();
-			Rocket.rigidbody.AddForceAtPosition (Vector3.one * -25 * 2, transform.position);
+			Rocket.rigidbody.AddForceAtPosition (Vector3.one * -50, transform.position);
 			Rocket.gameObject.AddComponent<BoxCollider>();
 			Rocket.parent = null;
 			RuntimeServices.SetProperty(GameObject.Find("Statistics").GetComponent("Statistics"), "CurrentTimePlayed", Time.timeSinceLevelLoad);
