@@ -43,7 +43,7 @@ public class WorldTests : Play {
 	[Fact]
 	public void Radar_covers_the_bottom_left_corner() {
 		Run("load game;frames 1");
-		Assert.Equal(new Rect(0, 614.4f, 153.6f, 153.6f), Drawn("f").rect);
+		Assert.Equal(new Rect(0, 614.4f, 153.6f, 153.6f), Drawn("RadarTexture").rect);
 	}
 
 	[Fact]

@@ -57,9 +57,9 @@ public class Enemy : MonoBehaviour {
 		if (Target == null) {
 			this.animation.CrossFade("Attack");
 		} else {
-			Vector3 forward = transform.InverseTransformPoint(Target.position);
+			Vector3 relativePoint = transform.InverseTransformPoint(Target.position);
 			// Signed bearing to the Target in degrees, with positive values on the right.
-			float TargetAngle = Mathf.Atan2(forward.x, forward.z) * Mathf.Rad2Deg;
+			float TargetAngle = Mathf.Atan2(relativePoint.x, relativePoint.z) * Mathf.Rad2Deg;
 			
 			// Turning is capped at RotateSpeed per second and snaps once the Target is within one
 			// step. At 360 and 60 fps, that is 6 degrees per frame.

@@ -20,12 +20,12 @@ public class OverviewCamera : MonoBehaviour {
 		transform.LookAt(CameraTarget);
 		// The starting position is kept as a fixed offset that is added to the target's x and z.
 		InitialPosition = transform.position;
-		Vector3 v0 = transform.position;
-		v0.x = InitialPosition.x + CameraTarget.position.x;
-		transform.position = v0;
-		Vector3 v1 = transform.position;
-		v1.z = InitialPosition.z + CameraTarget.position.z;
-		transform.position = v1;
+		Vector3 position = transform.position;
+		position.x = InitialPosition.x + CameraTarget.position.x;
+		transform.position = position;
+		position = transform.position;
+		position.z = InitialPosition.z + CameraTarget.position.z;
+		transform.position = position;
 	}
 	
 	public virtual void Update () {
@@ -33,16 +33,16 @@ public class OverviewCamera : MonoBehaviour {
 			// The height target is the starting height plus the target's height plus the absolute
 			// speed. This needs a PlayerControls component on CameraTarget.
 			ZoomTarget = (InitialPosition.y + CameraTarget.position.y) + Mathf.Abs((CameraTarget.GetComponent("PlayerControls") as PlayerControls).Speed);
-			Vector3 v0 = transform.position;
-			v0.x = InitialPosition.x + CameraTarget.position.x;
-			transform.position = v0;
-			Vector3 v1 = transform.position;
+			Vector3 position = transform.position;
+			position.x = InitialPosition.x + CameraTarget.position.x;
+			transform.position = position;
+			position = transform.position;
 			// The camera moves ZoomDamping (5% by default) of the remaining height gap each frame.
-			v1.y = transform.position.y - (transform.position.y - ZoomTarget) * ZoomDamping;
-			transform.position = v1;
-			Vector3 v2 = transform.position;
-			v2.z = InitialPosition.z + CameraTarget.position.z;
-			transform.position = v2;
+			position.y = transform.position.y - (transform.position.y - ZoomTarget) * ZoomDamping;
+			transform.position = position;
+			position = transform.position;
+			position.z = InitialPosition.z + CameraTarget.position.z;
+			transform.position = position;
 			if (!(CameraShake <= 0)) {
 				// The shake counts down by 1 a frame, and the jitter shrinks with it.
 				CameraShake -= 1;

@@ -218,9 +218,9 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 		// aim point.
 		Plane plane = new Plane(Vector3.up, transform.position + new Vector3 (0, 0, 0));
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-		float hit = 0.0f;
-		if (plane.Raycast(ray, out hit)){	
-			Vector3 targetPoint = ray.GetPoint(hit);
+		float hitDistance = 0.0f;
+		if (plane.Raycast(ray, out hitDistance)){	
+			Vector3 targetPoint = ray.GetPoint(hitDistance);
 			Reticle.position = targetPoint;
 			// Looks at a point 0.75 above the reticle, then zeroes the pitch so the upper body
 			// only turns in yaw.

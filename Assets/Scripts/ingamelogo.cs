@@ -1,5 +1,5 @@
 using UnityEngine;
-public partial class ingamelogo : MonoBehaviour {
+public class ingamelogo : MonoBehaviour {
 	public Texture2D logo;
 	public GUIStyle mainStyle;
  

@@ -1,5 +1,5 @@
 using UnityEngine;
-public partial class mainlogo : MonoBehaviour {
+public class mainlogo : MonoBehaviour {
 	public Texture2D logo;
 	public GUIStyle mainStyle;
  
