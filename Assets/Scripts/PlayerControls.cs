@@ -547,6 +547,4 @@ public class PlayerControls : MonoBehaviour
 		
 		GUI.Box(new Rect (5, 5, 192, 64), DisplayedScore.ToString());
 	}
-	
-	public virtual void  Main (){}
 }

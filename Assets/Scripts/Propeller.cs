@@ -17,8 +17,4 @@ public class Propeller : MonoBehaviour
     {
         this.transform.Rotate(Vector3.up, this.SpinSpeed * Time.deltaTime, Space.World);
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -128,8 +128,4 @@ public class RocketShot : MonoBehaviour
         if (collision.collider.tag == "Destructible")
             RuntimeServices.SetProperty(collision.transform.GetComponent("Destructible"), "Health", RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(collision.transform.GetComponent("Destructible"), "Health"), this.Damage));
     }
-
-    public virtual void Main()
-    {
-    }
 }

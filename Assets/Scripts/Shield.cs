@@ -20,8 +20,4 @@ public class Shield : MonoBehaviour
                 Destroy(this.gameObject);
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -8,8 +8,4 @@ public class SpawnPoint : MonoBehaviour
         // Editor-only marker; the icon name is looked up in the project's Gizmos folder.
         Gizmos.DrawIcon(this.transform.position, "Light Gizmo.tiff");
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -93,8 +93,4 @@ public class Statistics : MonoBehaviour
         // Truncates the float total; 12.9 seconds is saved as 12.
         PlayerPrefs.SetInt("TimePlayed", (int)this.TimePlayed);
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -36,8 +36,4 @@ public class ThirdPersonCamera : MonoBehaviour
             }
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }
