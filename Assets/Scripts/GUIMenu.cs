@@ -64,10 +64,10 @@ public class GUIMenu : MonoBehaviour {
 		GUI.skin = GUIskin;
 		// The scale drops by 0.1 per OnGUI call, and OnGUI can run several times a frame. Once it
 		// is at or below 5 it snaps straight to 1, so going from 12 takes about 70 calls.
-		if (!(Time.timeScale <= 5)) {
+		if (Time.timeScale > 5) {
 			Time.timeScale -= 0.1f;
 		} else {
-			if (!(Time.timeScale == 1)) {
+			if (Time.timeScale != 1) {
 				Time.timeScale = 1;
 			}
 		}
@@ -90,9 +90,9 @@ public class GUIMenu : MonoBehaviour {
 			// 0.45–0.6, Controls 0.3–0.45, Stats 0.1–0.3, More -0.15–0.1. They only apply between
 			// 0.1 and 0.5 of the screen width to the right of MENUPosX.
 			if (!ShowControls && !ShowStats) {
-				if (!(Input.mousePosition.x <= MENUPosX + Screen.width * 0.1f)) {
-					if (!(Input.mousePosition.x >= MENUPosX + Screen.width * 0.5f)) {
-						if (!(Input.mousePosition.y <= MENUPosY + Screen.height * 0.45f) && !(Input.mousePosition.y >= MENUPosY + Screen.height * 0.6f)) {
+				if (Input.mousePosition.x > MENUPosX + Screen.width * 0.1f) {
+					if (Input.mousePosition.x < MENUPosX + Screen.width * 0.5f) {
+						if (Input.mousePosition.y > MENUPosY + Screen.height * 0.45f && Input.mousePosition.y < MENUPosY + Screen.height * 0.6f) {
 							if (StartTexture) {
 								GUI.DrawTexture(new Rect(MENUPosX, MENUPosY, 512, 512), StartTexture);
 							}
@@ -103,7 +103,7 @@ public class GUIMenu : MonoBehaviour {
 								audio.PlayOneShot(ClickSound);
 								Application.LoadLevel("game");
 							}
-						} else if (!(Input.mousePosition.y <= MENUPosY + Screen.height * 0.3f) && !(Input.mousePosition.y >= MENUPosY + Screen.height * 0.45f)) {
+						} else if (Input.mousePosition.y > MENUPosY + Screen.height * 0.3f && Input.mousePosition.y < MENUPosY + Screen.height * 0.45f) {
 							if (ControlsTexture) {
 								GUI.DrawTexture(new Rect(MENUPosX, MENUPosY, 512, 512), ControlsTexture);
 							}
@@ -115,7 +115,7 @@ public class GUIMenu : MonoBehaviour {
 									ShowControls = true;
 								}
 							}
-						} else if (!(Input.mousePosition.y <= MENUPosY + Screen.height * 0.1f) && !(Input.mousePosition.y >= MENUPosY + Screen.height * 0.3f)) {
+						} else if (Input.mousePosition.y > MENUPosY + Screen.height * 0.1f && Input.mousePosition.y < MENUPosY + Screen.height * 0.3f) {
 							if (StatsTexture) {
 								GUI.DrawTexture(new Rect(MENUPosX, MENUPosY, 512, 512), StatsTexture);
 							}
@@ -125,7 +125,7 @@ public class GUIMenu : MonoBehaviour {
 									ShowStats = true;
 								}
 							}
-						} else if (!(Input.mousePosition.y <= MENUPosY + Screen.height * -0.15f) && !(Input.mousePosition.y >= MENUPosY + Screen.height * 0.1f)) {
+						} else if (Input.mousePosition.y > MENUPosY + Screen.height * -0.15f && Input.mousePosition.y < MENUPosY + Screen.height * 0.1f) {
 							if (MoreTexture) {
 								GUI.DrawTexture(new Rect(MENUPosX, MENUPosY, 512, 512), MoreTexture);
 							}

@@ -20,7 +20,7 @@ public class LaserShot : MonoBehaviour {
 		// The width shrinks by 10% a frame. Starting from 1 it falls below 0.001 after about 66
 		// frames.
 		LaserWidth *= 0.9f;
-		if (!(LaserWidth >= 0.001f)) {
+		if (LaserWidth < 0.001f) {
 			// Destroy takes effect at the end of the frame, so the raycast below still runs this
 			// frame.
 			Destroy(gameObject);

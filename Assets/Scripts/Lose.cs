@@ -22,17 +22,17 @@ public class Lose : MonoBehaviour {
 	
 	public virtual void Update () {
 		TimeSinceLastBreath += Time.deltaTime;
-		if (!(TimeSinceLastBreath <= BreathDelay)) {
+		if (TimeSinceLastBreath > BreathDelay) {
 			TimeSinceLastBreath = 0;
 			audio.PlayOneShot(BreathSound);
-			if (!(audio.volume <= 0)) {
+			if (audio.volume > 0) {
 				audio.volume = audio.volume - 0.05f;
 			}
 			// Each breath pushes the next one 0.3 s further away: 2.4 s, then 2.7 s, and so on.
 			BreathDelay += 0.3f;
 		}
 		// Once the volume is at or below 0.7, it also fades by 0.02 every frame.
-		if (!(audio.volume > 0.7f)) {
+		if (audio.volume <= 0.7f) {
 			audio.volume = audio.volume - 0.02f;
 		}
 	}

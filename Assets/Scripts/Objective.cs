@@ -43,7 +43,7 @@ public class Objective : MonoBehaviour {
 			GUI.skin = GUIskin;
 			// Timeline: nothing for the first second, "New Side Objective Received!" from 1 to 3
 			// s, then the briefing.
-			if (!(TimeSinceCreated <= 1) && !(TimeSinceCreated >= 3)) {
+			if (TimeSinceCreated > 1 && TimeSinceCreated < 3) {
 				GUI.Label(new Rect(Screen.width * 0.45f - 200, 10, 400, 50), "New Side Objective Received!");
 				// The SoundPlayed latch lets the sound play once, even though OnGUI runs many
 				// times during this window.
@@ -52,7 +52,7 @@ public class Objective : MonoBehaviour {
 					SoundPlayed = 1;
 				}
 			} else {
-				if (!(TimeSinceCreated <= 3)) {
+				if (TimeSinceCreated > 3) {
 					GUI.Label(new Rect(Screen.width * 0.45f - 200, 10, 400, 50), Briefing);
 				}
 			}

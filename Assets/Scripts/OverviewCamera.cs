@@ -43,7 +43,7 @@ public class OverviewCamera : MonoBehaviour {
 			position = transform.position;
 			position.z = InitialPosition.z + CameraTarget.position.z;
 			transform.position = position;
-			if (!(CameraShake <= 0)) {
+			if (CameraShake > 0) {
 				// The shake counts down by 1 a frame, and the jitter shrinks with it.
 				CameraShake -= 1;
 				transform.position = transform.position + new Vector3(Random.value - 0.5f, Random.value - 0.5f, Random.value - 0.5f) * CameraShake * 0.002f;

@@ -16,7 +16,7 @@ public class Shield : MonoBehaviour
             // frames.
             color.a = this.renderer.material.color.a * 0.95f;
             this.renderer.material.color = color;
-            if (!(this.renderer.material.color.a > 0.01f))
+            if (this.renderer.material.color.a <= 0.01f)
                 Destroy(this.gameObject);
         }
     }

@@ -29,7 +29,7 @@ public class ThirdPersonCamera : MonoBehaviour
             this.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, this.InitialPosition.z + this.CameraTarget.position.z);
             // Shake jitters each axis by up to half the remaining shake times 0.002, so a shake of
             // 20 moves at most 0.02 and fades to nothing.
-            if (!(this.CameraShake <= 0))
+            if (this.CameraShake > 0)
             {
                 this.CameraShake -= 1;
                 this.transform.position = this.transform.position + new Vector3(Random.value - 0.5f, Random.value - 0.5f, Random.value - 0.5f) * this.CameraShake * 0.002f;

@@ -305,7 +305,7 @@ public class ThirdPersonPlayerControls : MonoBehaviour
 			}
 			// The end-of-fire sound plays only when the button is released within 1 s of the last
 			// volley.
-			if (Input.GetKeyUp("mouse 0")&&!(TimeSinceLastGunShot >= 1))
+			if (Input.GetKeyUp("mouse 0")&&TimeSinceLastGunShot < 1)
 				audio.PlayOneShot(GunShotEndSound);
 		}
 		else if (CurrentWeapon == 2){
